@@ -1,0 +1,74 @@
+using System;
+using Eng;
+
+namespace Cli
+{
+    /// <summary>
+    /// Managed copy of the engine's internal timer and sun data, filled from a native struct by
+    /// op_Assign.
+    /// </summary>
+    public class CInternalData
+    {
+        public CInternalData() { }
+
+        public unsafe Cli.CInternalData op_Assign(Eng.cInternalData *A_0)
+        {
+            // Raw reads at fixed byte offsets must match the native layout; sunset sits at offset
+            // 8 and sunrise at 16, so the order here differs from the field names.
+            uNextTimer = (ulong)(*(long *)A_0);
+            uSunrise = (ulong)(*(long *)((byte *)A_0 + 16));
+            uSunset = (ulong)(*(long *)((byte *)A_0 + 8));
+            // Each native string is converted through os then qo to give a managed string.
+            sNextTimer = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)A_0 + 36)));
+            sSunrise = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)A_0 + 60)));
+            sSunset = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)A_0 + 48)));
+            sCalcArray = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)A_0 + 24)));
+            // Flags are single bytes at 72, 73 and 74; any nonzero byte reads as true.
+            bIsDay = *((byte *)A_0 + 72) != 0;
+            bPolarDay = *((byte *)A_0 + 73) != 0;
+            bPolarNight = *((byte *)A_0 + 74) != 0;
+            return this;
+        }
+
+        /// <summary>
+        /// Polar day and night flags are not included in this text.
+        /// </summary>
+        public string print()
+        {
+            string str = 
+                "Next timer = {0}\nSunrise = {1}\nSunset = {2}\nIs day = {3}\n\n" +
+                "aCalcArray:\n\n{4}";
+
+            object[] o = new object[]
+            {
+                sNextTimer,
+                sSunrise,
+                sSunset,
+                bIsDay ? "true" : "false",
+                sCalcArray
+            };
+
+            return String.Format(str, o);
+        }
+
+        public ulong uNextTimer;
+
+        public ulong uSunset;
+
+        public ulong uSunrise;
+
+        public string sNextTimer;
+
+        public string sSunset;
+
+        public string sSunrise;
+
+        public string sCalcArray;
+
+        public bool bIsDay;
+
+        public bool bPolarDay;
+
+        public bool bPolarNight;
+    }
+}
