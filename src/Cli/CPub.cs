@@ -9,6 +9,15 @@ namespace Cli
     public class CPub
     {
         /// <summary>
+        /// Creates the engine object and makes this instance the one pub and eng return.
+        /// </summary>
+        unsafe public CPub()
+        {
+            pEng = (cPub*)System.Runtime.InteropServices.NativeMemory.AllocZeroed((nuint)sizeof(cPub));
+            pThis = this;
+        }
+
+        /// <summary>
         /// Reads pThis without a null check, so a CPub instance must exist before this is called.
         /// </summary>
         unsafe public static cPub *eng()
