@@ -8,27 +8,27 @@ namespace Eng
     internal static unsafe partial class Basic
     {
         /// <summary>
-        /// Makes A_0 hold the exception that A_1 holds, releasing what A_0 held before.
+        /// Makes pDest hold the exception that pSource holds, releasing what pDest held before.
         /// </summary>
-        internal static void __ExceptionPtrCopy(void* A_0, void* A_1)
+        internal static void __ExceptionPtrCopy(void* pDest, void* pSource)
         {
-            nint h = *(nint*)A_1;
+            nint h = *(nint*)pSource;
             nint hCopy = h == 0 ? 0 : GCHandle.ToIntPtr(GCHandle.Alloc(GCHandle.FromIntPtr(h).Target));
-            __ExceptionPtrDestroy(A_0);
-            *(nint*)A_0 = hCopy;
+            __ExceptionPtrDestroy(pDest);
+            *(nint*)pDest = hCopy;
         }
 
         /// <summary>
-        /// Releases the exception that A_0 holds and clears its 8 bytes.
+        /// Releases the exception that p holds and clears its 8 bytes.
         /// </summary>
-        internal static void __ExceptionPtrDestroy(void* A_0)
+        internal static void __ExceptionPtrDestroy(void* p)
         {
-            nint h = *(nint*)A_0;
+            nint h = *(nint*)p;
             if (h != 0)
             {
                 GCHandle.FromIntPtr(h).Free();
             }
-            *(nint*)A_0 = 0;
+            *(nint*)p = 0;
         }
     }
 }

@@ -11,22 +11,22 @@ namespace Cli
     {
         public CInternalData() { }
 
-        public unsafe Cli.CInternalData op_Assign(Eng.cInternalData *A_0)
+        public unsafe Cli.CInternalData op_Assign(Eng.cInternalData *r)
         {
             // Raw reads at fixed byte offsets must match the native layout; sunset sits at offset
             // 8 and sunrise at 16, so the order here differs from the field names.
-            uNextTimer = (ulong)(*(long *)A_0);
-            uSunrise = (ulong)(*(long *)((byte *)A_0 + 16));
-            uSunset = (ulong)(*(long *)((byte *)A_0 + 8));
+            uNextTimer = (ulong)(*(long *)r);
+            uSunrise = (ulong)(*(long *)((byte *)r + 16));
+            uSunset = (ulong)(*(long *)((byte *)r + 8));
             // Each native string is converted through os then qo to give a managed string.
-            sNextTimer = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)A_0 + 36)));
-            sSunrise = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)A_0 + 60)));
-            sSunset = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)A_0 + 48)));
-            sCalcArray = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)A_0 + 24)));
+            sNextTimer = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)r + 36)));
+            sSunrise = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)r + 60)));
+            sSunset = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)r + 48)));
+            sCalcArray = Eng.Basic.qo(Eng.Basic.os((cl *)((byte *)r + 24)));
             // Flags are single bytes at 72, 73 and 74; any nonzero byte reads as true.
-            bIsDay = *((byte *)A_0 + 72) != 0;
-            bPolarDay = *((byte *)A_0 + 73) != 0;
-            bPolarNight = *((byte *)A_0 + 74) != 0;
+            bIsDay = *((byte *)r + 72) != 0;
+            bPolarDay = *((byte *)r + 73) != 0;
+            bPolarNight = *((byte *)r + 74) != 0;
             return this;
         }
 

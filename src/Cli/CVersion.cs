@@ -42,12 +42,12 @@ namespace Cli
             return (string)System.String.Format(str, obj);
         }
 
-        unsafe public Cli.CVersion op_Assign(Eng.cVersion *A_0)
+        unsafe public Cli.CVersion op_Assign(Eng.cVersion *r)
         {
-            uMaj = (uint)(*(int *)A_0);
-            uMin = (uint)(*((int *)A_0 + 1));
-            uRev = (uint)(*((int *)A_0 + 2));
-            uBld = (uint)(*((int *)A_0 + 3));
+            uMaj = (uint)(*(int *)r);
+            uMin = (uint)(*((int *)r + 1));
+            uRev = (uint)(*((int *)r + 2));
+            uBld = (uint)(*((int *)r + 3));
             return this;
         }
 

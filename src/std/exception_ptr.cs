@@ -8,19 +8,19 @@ namespace std
     internal struct exception_ptr
     {
         /// <summary>
-        /// Copies the exception pointer from A_1 into A_0 through the native helper.
+        /// Copies the exception pointer from pSource into pDest through the native helper.
         /// </summary>
-        public static unsafe void copy(std.exception_ptr* A_0, std.exception_ptr* A_1)
+        public static unsafe void copy(std.exception_ptr* pDest, std.exception_ptr* pSource)
         {
-            Eng.Basic.__ExceptionPtrCopy((void*)A_0, (void*)A_1);
+            Eng.Basic.__ExceptionPtrCopy(pDest, pSource);
         }
 
         /// <summary>
-        /// Releases the native exception reference held at A_0.
+        /// Releases the native exception reference held at p.
         /// </summary>
-        public static unsafe void destroy(std.exception_ptr* A_0)
+        public static unsafe void destroy(std.exception_ptr* p)
         {
-            Eng.Basic.__ExceptionPtrDestroy((void*)A_0);
+            Eng.Basic.__ExceptionPtrDestroy(p);
         }
     }
 }
