@@ -35,20 +35,14 @@ namespace Cli
         /// </summary>
         public string print()
         {
-            string str = 
+            return String.Format(
                 "Next timer = {0}\nSunrise = {1}\nSunset = {2}\nIs day = {3}\n\n" +
-                "aCalcArray:\n\n{4}";
-
-            object[] o = new object[]
-            {
+                "aCalcArray:\n\n{4}",
                 sNextTimer,
                 sSunrise,
                 sSunset,
                 bIsDay ? "true" : "false",
-                sCalcArray
-            };
-
-            return String.Format(str, o);
+                sCalcArray);
         }
 
         public ulong uNextTimer;

@@ -61,10 +61,9 @@ namespace Cli
 
         unsafe public void test()
         {
-            cPub *pP = pEng;
-            if (pP != null) 
+            if (pEng != null) 
             {
-                Eng.Basic.vp(pP);
+                Eng.Basic.vp(pEng);
             }
         }
 
@@ -80,10 +79,9 @@ namespace Cli
 
         unsafe public void on_app_exit()
         {
-            cPub* p = pEng;
-            if (p != null) 
+            if (pEng != null) 
             {
-                Eng.Basic.vm(p);
+                Eng.Basic.vm(pEng);
             }
         }
 

@@ -37,9 +37,7 @@ namespace Cli
 
         public string to_string()
         {
-            string str = "{0}.{1}.{2}.{3}";
-            object[] obj = new object[] { uMaj, uMin, uRev, uBld };
-            return (string)System.String.Format(str, obj);
+            return System.String.Format("{0}.{1}.{2}.{3}", uMaj, uMin, uRev, uBld);
         }
 
         unsafe public Cli.CVersion op_Assign(Eng.cVersion *r)

@@ -63,7 +63,7 @@ namespace CrtSupport
                 Monitor.Enter(CrtSupport.ModuleUninitializer.@lock, ref flag);
                 // A Stack enumerates newest first, so handlers run in the reverse order they were
                 // added.
-                System.Collections.IEnumerator enumerator = ((System.Collections.IEnumerable)this).GetEnumerator();
+                System.Collections.IEnumerator enumerator = this.GetEnumerator();
                 try
                 {
                     // An exception from one handler stops the handlers after it.
