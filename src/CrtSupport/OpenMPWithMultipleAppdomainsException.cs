@@ -16,21 +16,21 @@ namespace CrtSupport
         [SecuritySafeCritical]
         internal void AddHandler(EventHandler handler)
         {
-            bool flag = false;
+            bool lockTaken = false;
             // Constrained regions prepare the lock release ahead of time so it still runs under
             // resource pressure.
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
                 RuntimeHelpers.PrepareConstrainedRegions();
-                // flag records whether the lock was taken, so finally only exits a lock that is
-                // held.
-                Monitor.Enter(CrtSupport.ModuleUninitializer.@lock, ref flag);
+                // lockTaken records whether the lock was taken, so finally only exits a lock that
+                // is held.
+                Monitor.Enter(CrtSupport.ModuleUninitializer.@lock, ref lockTaken);
                 // Prepares the handler now so calling it during unload does not need compilation.
                 RuntimeHelpers.PrepareDelegate(handler);
                 this.Push(handler);
             }
-            finally { if (flag) Monitor.Exit(CrtSupport.ModuleUninitializer.@lock); }
+            finally { if (lockTaken) Monitor.Exit(CrtSupport.ModuleUninitializer.@lock); }
         }
 
         [SecurityCritical]
@@ -55,12 +55,12 @@ namespace CrtSupport
         [SecurityCritical]
         private void SingletonDomainUnload(object source, EventArgs arguments)
         {
-            bool flag = false;
+            bool lockTaken = false;
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
                 RuntimeHelpers.PrepareConstrainedRegions();
-                Monitor.Enter(CrtSupport.ModuleUninitializer.@lock, ref flag);
+                Monitor.Enter(CrtSupport.ModuleUninitializer.@lock, ref lockTaken);
                 // A Stack enumerates newest first, so handlers run in the reverse order they were
                 // added.
                 System.Collections.IEnumerator enumerator = this.GetEnumerator();
@@ -77,7 +77,7 @@ namespace CrtSupport
                         disposable.Dispose();
                 }
             }
-            finally { if (flag) Monitor.Exit(CrtSupport.ModuleUninitializer.@lock); }
+            finally { if (lockTaken) Monitor.Exit(CrtSupport.ModuleUninitializer.@lock); }
         }
 
         private static Object @lock;
